@@ -11,7 +11,6 @@ while (!Application.hasQuit && (line = Console.ReadLine()) != null)
 {
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     string name = string.Join(" ", words.Skip(1));
-    GameObject named = Engine.objects.FirstOrDefault(o => o.name == name);
     switch (words.FirstOrDefault())
     {
         case null:
@@ -35,6 +34,7 @@ while (!Application.hasQuit && (line = Console.ReadLine()) != null)
             Engine.Run(seconds);
             break;
         case "show" when words.Length > 1:
+            GameObject named = Engine.objects.FirstOrDefault(o => o.name == name);
             if (named == null)
                 Console.WriteLine("no object " + name);
             else

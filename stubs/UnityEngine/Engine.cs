@@ -30,7 +30,7 @@ namespace UnityEngine
             public double due;
         }
 
-        public static void Log(string line) => Console.WriteLine($"{time,7:0.00} {line}");
+        public static void Log(string line) => Console.WriteLine(FormattableString.Invariant($"{time,7:0.00} {line}"));
 
         internal static IEnumerable<GameObject> Live() => objects.Where(o => o.activeInHierarchy);
 

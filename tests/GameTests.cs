@@ -152,7 +152,8 @@ public class GameTests
         Assert.Equal("59", dance.roundTimeText.text);
         Run(28.8f);
         Assert.Equal(2, dance.spawnRate);
-        Assert.Equal(0, Count("sound thunder plays once") + rain.emissionRate);
+        Assert.Equal(0, Count("sound thunder plays once"));
+        Assert.Equal(0, rain.emissionRate);
         Assert.Equal(0.2f, well.localScale.y);
         Run(0.2f);
         Assert.Equal("30", dance.roundTimeText.text);
@@ -192,6 +193,7 @@ public class GameTests
 
         // A tie shares the first place, and the empty second place is passed at once.
         Input.Press("Start");
+        // Defining the input again lets go of the sticks.
         Scenes.Register();
         Run(1);
         one = Get<Player>("Player1");

@@ -35,7 +35,7 @@ public class DanceManager : MonoBehaviour
     private float spawnTimer;
     private bool running;
     private bool ended;
-    private int currentPlayer;
+    private int currentPlace;
     private int[] placementList;
 
     // Use this for initialization
@@ -49,7 +49,7 @@ public class DanceManager : MonoBehaviour
         ended = false;
         // This is one above the worst place (players.Length - 1), so the reveal counts down from
         // last place.
-        currentPlayer = players.Length;
+        currentPlace = players.Length;
     }
 
     void Update()
@@ -255,7 +255,7 @@ public class DanceManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Reveals every player at place currentPlayer, then moves one place up. Empty places are
+    /// Reveals every player at place currentPlace, then moves one place up. Empty places are
     /// skipped at once, while filled ones wait 2 seconds. The restart button appears after place 0.
     /// </summary>
     void RevealPos()
@@ -263,25 +263,25 @@ public class DanceManager : MonoBehaviour
         bool revealed = false;
         for (int i = 0; i < placementList.Length; i++)
         {
-            if (placementList[i] == currentPlayer)
+            if (placementList[i] == currentPlace)
             {
                 revealed = true;
                 // placementColors needs at least players.Length entries.
                 players[i].SetPlacement(placementList[i], placementColors[placementList[i]]);
             }
         }
-        currentPlayer--;
+        currentPlace--;
 
         if (revealed)
         {
-            if (currentPlayer >= 0)
+            if (currentPlace >= 0)
                 Invoke("RevealPos", 2);
             else
                 restartButton.SetActive(true);
         }
         else
         {
-            if (currentPlayer >= 0)
+            if (currentPlace >= 0)
                 RevealPos();
             else
                 restartButton.SetActive(true);
